@@ -65,6 +65,7 @@ public class BasePanel : MonoBehaviour
             else
             {
                 m_parentGroup.m_activePanelIndex = index;
+                m_bActive = true;
                 if (m_hideInactive)
                 {
                     m_canvas.enabled = true;

@@ -39,9 +39,8 @@ public class PanelBackground : MonoBehaviour
         m_showCount--;
         if(m_active && m_showCount <= 0)
         {
-            m_transMan.PlayTransition(TransitionPlacement.Dismiss, () => { });
-            // The canvas is disabled at once, so the dismiss animation is not seen.
-            m_canvas.enabled = false;
+            // The canvas is disabled when the dismiss animation ends, so it can be seen.
+            m_transMan.PlayTransition(TransitionPlacement.Dismiss, () => { m_canvas.enabled = false; });
             m_active = false;
         }
     }

@@ -213,8 +213,8 @@ public class ScrollList : MonoBehaviour
 
                         if(index == 0)
                         {
-                            // The first slot goes at zero, not at m_padding, unlike AddItem.
-                            item.anchoredPosition = Vector2.zero;
+                            // The first slot starts at m_padding, as in AddItem.
+                            item.anchoredPosition = new Vector2(m_padding, 0);
                         }
                         else
                         {
@@ -239,7 +239,7 @@ public class ScrollList : MonoBehaviour
 
                         if (index == 0)
                         {
-                            item.anchoredPosition = Vector2.zero;
+                            item.anchoredPosition = new Vector2(0, -m_padding);
                         }
                         else
                         {
@@ -361,7 +361,7 @@ public class ScrollList : MonoBehaviour
 
     public int IndexOf(GameObject item)
     {
-        return -1;
+        return m_listItems.IndexOf(item.GetComponent<RectTransform>());
     }
 
     public GameObject GetItem(int index)

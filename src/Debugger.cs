@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Debugger
+{
+    public static void Print(object message)
+    {
+        Debug.Log(message);
+    }
+}
