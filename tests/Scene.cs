@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's scene and input are shared, so the tests run one at a time.
@@ -64,5 +65,39 @@ static class Scene
         list.m_prefabItems = prefabItems;
         gameObject.SetActive(true);
         return list;
+    }
+
+    static GameObject Hidden(string name)
+    {
+        GameObject display = new GameObject(name);
+        display.SetActive(false);
+        return display;
+    }
+
+    /// <summary>The game with its tutorial and a HUD at alpha 0, with the TutorialShown flag as given.</summary>
+    public static TutorialSequence Game(int tutorialShown)
+    {
+        New();
+        PlayerPrefs.SetInt("TutorialShown", tutorialShown);
+        new GameObject("Spawner").AddComponent<GiftSpawner>().m_fallTime = 0.5f;
+        TutorialSequence tutorial = new GameObject("Tutorial").AddComponent<TutorialSequence>();
+        tutorial.m_instruction = new GameObject("Instruction").AddComponent<Text>();
+        tutorial.m_tutorialDisplay = Hidden("Tutorial display");
+        tutorial.m_stepDisplay = new[] { Hidden("Catch"), Hidden("Swipe"), Hidden("Tap") };
+        tutorial.m_hud = new GameObject("HUD").AddComponent<CanvasGroup>();
+        tutorial.m_hud.alpha = 0;
+        GameManager game = new GameObject("Game").AddComponent<GameManager>();
+        game.m_player = new GameObject("Player").AddComponent<Player>();
+        game.m_tutorial = tutorial;
+        Host.Frame(1 / 60f);
+        return tutorial;
+    }
+
+    public static void Swipe(float fromY, float toY)
+    {
+        Host.TouchDown(new Vector2(500, fromY));
+        Host.Frame(1 / 60f);
+        Host.TouchUp(new Vector2(500, toY));
+        Host.Frame(1 / 60f);
     }
 }

@@ -110,6 +110,16 @@ namespace UnityEngine
         }
     }
 
+    public static class Random
+    {
+        private static readonly System.Random s_random = new System.Random();
+
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            return s_random.Next(minInclusive, maxExclusive);
+        }
+    }
+
     public static class Debug
     {
         public static void Log(object message)
