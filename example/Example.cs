@@ -233,6 +233,6 @@ public static class Example
         IEnumerable<GameObject> displays = s_tutorial.m_stepDisplay.Prepend(s_tutorial.m_tutorialDisplay).Where(d => d.activeInHierarchy);
         Console.WriteLine("Tutorial: \"" + s_tutorial.m_instruction.text + "\"; displays on: " + string.Join(", ", displays));
         Player player = GameManager.Instance.m_player;
-        Console.WriteLine("Player: lane " + player.GetCurrentLane() + (player.IsMoving() ? ", moving" : ", still") + (player.IsHoldingGift() ? ", holding a gift" : ", empty hands") + "; score " + GameManager.Instance.GetScore() + "; HUD alpha " + s_tutorial.m_hud.alpha.ToString("F2", CultureInfo.InvariantCulture));
+        Console.WriteLine("Player: lane " + player.GetCurrentLane() + (player.IsMoving() ? ", moving" : ", still") + (player.IsHoldingGift() ? ", holding a gift" : ", empty hands") + "; score " + GameManager.Instance.GetScore() + "; HUD alpha " + Alpha(s_tutorial.m_hud));
     }
 }
