@@ -91,9 +91,11 @@ public class TransitionManager : MonoBehaviour
 
                 if (TransitionCompleteEvent != null)
                 {
-                    TransitionCompleteEvent();
-                    // Cleared after the call, so the callback runs only once.
+                    // Cleared before the call, so the callback runs only once and a transition it
+                    // starts keeps its own callback.
+                    Action transitionComplete = TransitionCompleteEvent;
                     TransitionCompleteEvent = null;
+                    transitionComplete();
                 }
             }
         }

@@ -89,6 +89,13 @@ public class PanelTests
         Host.Run(0.6f);
         Assert.Equal(-1, group.m_activePanelIndex);
         Assert.False(panels[1].m_canvas.enabled);
+
+        // A completion callback may start the next transition: A hides itself once it is in.
+        panels[0].BringInComplete += panels[0].Dismiss;
+        panels[0].BringIn();
+        Host.Run(1.2f);
+        Assert.Equal(2, dismissed);
+        Assert.False(panels[0].m_canvas.enabled);
     }
 
     [Fact]
