@@ -106,8 +106,12 @@ public class BasePanel : MonoBehaviour
         // Marked active before the transition starts, so IsActive is true during the animation.
         m_bActive = true;
 
-        //Lock input until panel has finished transitioning in
-        UIManager.Instance.LockInput();
+        //Lock input until panel has finished transitioning in; an interrupted transition's lock
+        //carries over, as its callback, which unlocks, is replaced and never runs
+        if (!m_transitionManager.IsTransitioning())
+        {
+            UIManager.Instance.LockInput();
+        }
 
         //Play animation, then call activate for button functionality
         m_transitionManager.PlayTransition(TransitionPlacement.BringIn, () =>
@@ -137,8 +141,12 @@ public class BasePanel : MonoBehaviour
             return;
         }
 
-        //Lock input until panel has finished transitioning out
-        UIManager.Instance.LockInput();
+        //Lock input until panel has finished transitioning out, unless an interrupted transition's
+        //lock carries over
+        if (!m_transitionManager.IsTransitioning())
+        {
+            UIManager.Instance.LockInput();
+        }
 
         //Play animation, then call deactivate for button functionality
         m_transitionManager.PlayTransition(TransitionPlacement.Dismiss, () =>

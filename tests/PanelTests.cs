@@ -114,6 +114,12 @@ public class PanelTests
         Host.Run(0.3f);
         Assert.True(input.interactable);
         Assert.False(ui.InputLocked());
+
+        // C is hidden while it is still coming in, so its lock passes on to its dismiss.
+        panels[2].BringIn();
+        panels[0].BringIn();
+        Host.Run(0.6f);
+        Assert.False(ui.InputLocked());
     }
 
     [Fact]
