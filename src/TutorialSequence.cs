@@ -170,9 +170,7 @@ public class TutorialSequence : MonoBehaviour
 
                                     case TouchPhase.Ended:
 
-                                        float swipeDistanceY = (new Vector3(0, touch.position.y, 0) - new Vector3(0, startPos.y, 0)).magnitude;
-                                        // A touch held under 0.35 s counts as a tap; swipe
-                                        // distance is computed but not used here.
+                                        // A touch held under 0.35 s counts as a tap.
                                         if (m_touchDur < 0.35f)
                                         {
                                             //Drop gift
